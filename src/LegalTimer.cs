@@ -1,0 +1,86 @@
+using UnityEngine;
+
+public class LegalTimer : MonoBehaviour {
+    TextMesh tm;
+    System.DateTime EventTime;
+    System.TimeSpan Duration;
+
+    public bool elipses;
+
+    // Use this for initialization
+    void Start()
+    {
+        tm = this.GetComponent<TextMesh>();
+
+        EventTime = new System.DateTime(2030, 6, 16);
+        Duration = new System.TimeSpan(5000, 0, 0, 0);
+
+        if (elipses) { StartCoroutine("Elipses"); }
+    }
+
+    // Update is called once per frame
+    void FixedUpdate()
+    {
+        if (!elipses)
+        {
+            Duration = EventTime.Subtract(System.DateTime.Now);
+            tm.text = MyToString(Duration);
+        }
+    }
+
+    System.Collections.IEnumerator Elipses()
+    {
+        float timeElapsed = 0;
+        string dots = ".";
+        while (true) { 
+            timeElapsed += Time.deltaTime;
+            if (timeElapsed > .5f) { 
+                dots += ".";
+                timeElapsed = 0;
+
+                if (dots == "....")
+                {
+                    dots = ".";
+                }
+            }
+            tm.text = "Immigrating" + dots;
+            yield return null;
+        }
+    }
+
+    public string MyToString(System.TimeSpan aTime)
+    {
+        int a = -1, b = -1, g = -1;
+        TimeSpanToDate(System.DateTime.Now, EventTime, out a, out b, out g);
+        string atime_Hours = aTime.Hours.ToString();
+        string atime_Minutes = aTime.Minutes.ToString();
+        string atime_Seconds = aTime.Seconds.ToString();
+        string retVal = a.ToString() + " Years, " + b.ToString() + " Months, " + g.ToString() + " Days, \n"
+             + atime_Hours.ToString() + " Hours, " + atime_Minutes.ToString() + " Minutes, " + atime_Seconds.ToString() + " Seconds";
+        return retVal;
+    }
+
+    public void TimeSpanToDate(System.DateTime d1, System.DateTime d2, out int years, out int months, out int days)
+    {
+        if (d1 < d2) // switch them so later date later form 
+        {
+            System.DateTime temp = d2;
+            d2 = d1;
+            d1 = temp;
+        }
+        months = 12 * (d1.Year - d2.Year) + (d1.Month - d2.Month);
+        if (d1.Day < d2.Day)
+        {
+            months--;
+
+            days = System.DateTime.DaysInMonth(d2.Year, d2.Month) - d2.Day + d1.Day;
+        }
+        else
+        {
+            days = d1.Day - d2.Day;
+        }
+        years = months / 12;
+        months -= years * 12;
+    }
+
+}
