@@ -65,7 +65,7 @@ public class AdManager : MonoBehaviour {
             Unity.Ads.Interstitial.Show();
 		}else{
             Debug.Log(AdNetwork.singleton.adNetworkType + " is adNetworkType");
-            if (AdNetwork.singleton.adNetworkType == AdNetwork.AdNetworkType.Chartboost_Plus_PlayHaven)
+            if (AdNetwork.singleton.adNetworkType == AdNetwork.AdNetworkType.ChartBoost)
             {
                 Chartboost.CBBinding.showInterstitial("default");
             }
