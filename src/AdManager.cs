@@ -12,15 +12,13 @@ public class AdManager : MonoBehaviour {
 	public static AdManager Instance;
 	
 	void Awake() {
-		// Instance is assigned before the duplicate check, so even a copy that is about to be
-		// destroyed becomes Instance.
-		Instance = this;
-		
 		// make sure there's only ever 1 AdManager
 		if(instance != null && instance != this) {
 			Destroy(this.gameObject);
 			return;
 		}
+		instance = this;
+		Instance = this;
 		Load ();
 	}
 	
@@ -71,15 +69,13 @@ public class AdManager : MonoBehaviour {
             }
             else
             {
-                // This requester requests only when first created, so later ShowAd calls on this
-                // network show nothing.
                 if (adRequester == null)
                 {
                     adRequester = gameObject.AddComponent<PlayHavenContentRequester>();
                     adRequester.placement = "ad";
-                    adRequester.Request();
                     
                 }
+                adRequester.Request();
             }
 		} 
 	}

@@ -384,12 +384,13 @@ public class BoxColliderCreator : MonoBehaviour
 		{
 			BoxCollider currCollider = colliderList[Q];
 
-			// Boxes shorter than 0.03 are dropped. Removing at index Q shifts the list, so the
-			// element after a removed one is not checked.
+			// Boxes shorter than 0.03 are dropped. Removing at index Q shifts the list, so Q is
+			// checked again.
 			if(currCollider.size.z < 0.03f)
 			{
 				colliderList.Remove(currCollider);
 				Destroy(currCollider.gameObject);
+				Q--;
 			}
 		}
 		
@@ -440,6 +441,7 @@ public class BoxColliderCreator : MonoBehaviour
 				{
 					ceilingColliderList.Remove(currCollider);
 					Destroy(currCollider.gameObject);
+					Q--;
 				}
 			}
 			

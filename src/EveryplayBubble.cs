@@ -30,8 +30,7 @@ public class EveryplayBubble : MonoBehaviour {
 			renderer.enabled = true;
 			collider.enabled = true;
 			textRenderer.enabled = true;
-			// This writes 0, so the flag never reads 1 from this path.
-			PlayerPrefs.SetInt("hasSeenEveryplay", 0);
+			PlayerPrefs.SetInt("hasSeenEveryplay", 1);
         }
 	}
 }
