@@ -71,7 +71,7 @@ static class Program
 		rocket.AddComponent<Rocket>().powerup = powerup;
 		GameObject cargo = new GameObject("Cargo");
 		cargo.transform.parent = car.transform;
-		cargo.AddComponent<BoxCollider>().isTrigger = true;
+		cargo.AddComponent<BoxCollider>();
 		cargo.AddComponent<CargoTrigger>();
 
 		new GameObject("GameInput").AddComponent<GameInput>();

@@ -47,7 +47,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 	}
 
 	public class BoxCollider : Collider
@@ -124,7 +123,6 @@ namespace UnityEngine
 				{
 					nearest = distance;
 					hitInfo.collider = box;
-					hitInfo.distance = distance;
 					hitInfo.point = ray.GetPoint(distance);
 				}
 			}
@@ -165,9 +163,9 @@ namespace UnityEngine
 		public Vector3 angularVelocity;
 		public bool isKinematic;
 		public float mass = 1;
-		public bool isSleeping;
 
-		public void WakeUp() { isSleeping = false; }
+		// Nothing sleeps without a physics simulation.
+		public void WakeUp() { }
 
 		// One push, as in a single physics step: mass counts except for a velocity change.
 		public void AddForce(Vector3 force, ForceMode mode)

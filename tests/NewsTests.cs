@@ -9,9 +9,9 @@ public class NewsTests : SceneTest
 	static readonly byte[] Png = { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 2, 0, 0, 0, 1, 0 };
 
 	// News on a 16:9 iPhone that is not one of the fixed screen classes.
-	static News StartNews()
+	static News StartNews(RuntimePlatform platform = RuntimePlatform.IPhonePlayer)
 	{
-		Engine.SetPlatform(RuntimePlatform.IPhonePlayer);
+		Engine.SetPlatform(platform);
 		Engine.SetScreen(1334, 750);
 		GameObject go = Inactive("News");
 		News news = go.AddComponent<News>();
@@ -44,6 +44,7 @@ public class NewsTests : SceneTest
 
 			news.BannerClick();
 			Assert.Equal(new[] { "http://news.example/levels" }, Engine.openedURLs);
+			Assert.False(GUIDialogs.Singleton.ShowModalDialog);
 
 			news.ToggleBanner();
 			Until(() => news.bannerPlane.renderer.enabled);
@@ -51,6 +52,19 @@ public class NewsTests : SceneTest
 			Frames(50);
 			Assert.Equal(5, news.transform.position.y, 3);
 			Assert.False(news.newItemNotification.enabled);
+		}
+	}
+
+	[Fact]
+	public void OnStandaloneTheBannerLinkSaysItOpensInTheBrowser()
+	{
+		using (new LocalServer().With(Banner + "bannerinfoSTANDALONE.txt", "Header\nBody\nhttp://news.example/pc\n1"))
+		{
+			News news = StartNews(RuntimePlatform.LinuxPlayer);
+			Until(() => news.headerText.text == "Header");
+			news.BannerClick();
+			Assert.True(GUIDialogs.Singleton.ShowModalDialog);
+			Assert.Equal(new[] { "http://news.example/pc" }, Engine.openedURLs);
 		}
 	}
 

@@ -15,7 +15,14 @@ using Xunit;
 // Each test starts from an empty scene; the engine stand-in is static, so tests run one at a time.
 public abstract class SceneTest : IDisposable
 {
-	protected SceneTest() { Engine.Reset(); }
+	// Fetches go to a closed port on this machine unless a LocalServer answers them.
+	internal static readonly IWebProxy NoNetwork = new WebProxy("http://127.0.0.1:9");
+
+	protected SceneTest()
+	{
+		Engine.Reset();
+		HttpClient.DefaultProxy = NoNetwork;
+	}
 
 	public virtual void Dispose()
 	{
@@ -114,6 +121,6 @@ public sealed class LocalServer : IDisposable
 	public void Dispose()
 	{
 		listener.Stop();
-		HttpClient.DefaultProxy = new WebProxy();
+		HttpClient.DefaultProxy = SceneTest.NoNetwork;
 	}
 }
