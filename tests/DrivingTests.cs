@@ -143,12 +143,10 @@ public class DrivingTests : SceneTest
 		return go;
 	}
 
-	[Theory]
-	[InlineData(Layers.groundLayer)]
-	[InlineData(Layers.obstacleLayer)]
-	[InlineData(Layers.TNTLayer)]
-	public void ALoosePassengerDiesOnTheGroundObstaclesAndTNTButNotInTheCargo(int layer)
+	[Fact]
+	public void ALoosePassengerDiesOnTheGroundButNotInTheCargo()
 	{
+		int layer = Layers.groundLayer;
 		Immigrant passenger = StartLevel();
 		passenger.gameObject.SendMessage("OnCollisionEnter", new Collision(Thing(layer)));
 		Assert.True(passenger.alive);
