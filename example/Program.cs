@@ -1,5 +1,5 @@
 // The start: this program does the host's part that Unity would do. It builds one level scene in
-// code from the game's own classes, runs frames through the engine stand-in, feeds a touch and the
+// code from the game's own classes, runs frames through the engine stand-in, feeds touches and the
 // physics engine's trigger messages, and prints what the game computed.
 using System;
 using UnityEngine;
@@ -61,6 +61,13 @@ static class Program
 		GameObject car = new GameObject("Car");
 		car.AddComponent<Rigidbody>();
 		car.AddComponent<Renderer>();
+		// Two opposite corners of a 2 m box are all that its bounds need.
+		car.AddComponent<MeshFilter>().mesh = new Mesh();
+		car.GetComponent<MeshFilter>().mesh.vertices = new[] { new Vector3(-1, -1, -1), new Vector3(1, 1, 1) };
+		Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
+		camera.tag = "MainCamera";
+		camera.transform.position = new Vector3(10, 0, 0);
+		camera.transform.eulerAngles = new Vector3(0, -90, 0);
 		CarUtil carUtil = car.AddComponent<CarUtil>();
 		carUtil.horn = car.AddComponent<AudioSource>();
 		carUtil.carMaterials = new[] { new Material(), new Material() };
@@ -105,6 +112,13 @@ static class Program
 		Engine.Step();
 		Console.WriteLine("GameInput.CarAcceleration with a touch on the gas half: " + GameInput.CarAcceleration);
 		Engine.SetTouches();
+		Engine.Step();
+
+		Material paint = car.renderer.material;
+		Engine.SetTouches(new Touch(new Vector2(240, 160), TouchPhase.Began));
+		Engine.Step();
+		Engine.SetTouches();
+		Console.WriteLine("A touch on the car at " + GameInput.singleton.carRect + ": horn playing " + carUtil.horn.isPlaying + ", material changed " + (car.renderer.material != paint));
 
 		cargo.SendMessage("OnTriggerExit", second.collider);
 		second.transform.position = new Vector3(0, -20, 5);

@@ -13,6 +13,16 @@ public class CarUtil : MonoBehaviour
 		singleton = this;
 	}
 	
+	/// <summary>
+	/// Keeps GameInput's car rect at the car on screen, top-left based with y measured down.
+	/// </summary>
+	void Update()
+	{
+		Vector3 a = Camera.main.WorldToScreenPoint(renderer.bounds.min);
+		Vector3 b = Camera.main.WorldToScreenPoint(renderer.bounds.max);
+		GameInput.singleton.carRect = new Rect(Mathf.Min(a.x, b.x), ScreenEx.height - Mathf.Max(a.y, b.y), Mathf.Abs(a.x - b.x), Mathf.Abs(a.y - b.y));
+	}
+	
 	public void PlayHorn()
 	{
 		horn.Play();

@@ -40,6 +40,25 @@ namespace UnityEngine
 			get { return current ?? (current = new Material()); }
 			set { current = value; }
 		}
+
+		// The world box around the MeshFilter's vertices; the position alone without a mesh.
+		public Bounds bounds
+		{
+			get
+			{
+				MeshFilter filter = GetComponent<MeshFilter>();
+				Vector3[] vertices = filter != null && filter.mesh != null ? filter.mesh.vertices : new Vector3[0];
+				Bounds box = new Bounds();
+				box.min = box.max = vertices.Length == 0 ? transform.position : transform.TransformPoint(vertices[0]);
+				foreach (Vector3 vertex in vertices)
+				{
+					Vector3 p = transform.TransformPoint(vertex);
+					box.min = new Vector3(Mathf.Min(box.min.x, p.x), Mathf.Min(box.min.y, p.y), Mathf.Min(box.min.z, p.z));
+					box.max = new Vector3(Mathf.Max(box.max.x, p.x), Mathf.Max(box.max.y, p.y), Mathf.Max(box.max.z, p.z));
+				}
+				return box;
+			}
+		}
 	}
 
 	public class TrailRenderer : Renderer { }
@@ -107,6 +126,14 @@ namespace UnityEngine
 		{
 			Vector3 local = CameraSpace(position.x / Screen.width, position.y / Screen.height, 1);
 			return new Ray(transform.position, transform.rotation * local);
+		}
+
+		// The inverse of ViewportToWorldPoint, in pixels: z is the depth in front of the camera.
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			Vector3 half = CameraSpace(1, 1, local.z);
+			return new Vector3((local.x / half.x + 1) / 2 * Screen.width, (local.y / half.y + 1) / 2 * Screen.height, local.z);
 		}
 	}
 

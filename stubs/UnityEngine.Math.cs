@@ -1,6 +1,6 @@
 // STAND-IN for the Unity engine's math types (UnityEngine): vectors, quaternions (handed on to
 // System.Numerics, with Unity's Euler order Z, X, Y and eulerAngles in 0..360), rects, Mathf,
-// Random, rays.
+// Random, rays, bounds.
 using System;
 using N = System.Numerics;
 
@@ -150,6 +150,8 @@ namespace UnityEngine
 		public const float Rad2Deg = 180f / PI;
 
 		public static float Abs(float f) { return Math.Abs(f); }
+		public static float Min(float a, float b) { return Math.Min(a, b); }
+		public static float Max(float a, float b) { return Math.Max(a, b); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Clamp01(float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
@@ -196,5 +198,10 @@ namespace UnityEngine
 	{
 		public Vector3 point;
 		public Collider collider;
+	}
+
+	public struct Bounds
+	{
+		public Vector3 min, max;
 	}
 }

@@ -10,7 +10,6 @@ public class DrivingTests : SceneTest
 		Engine.SetScreen(width, height);
 		GameInput input = Add<GameInput>("GameInput");
 		input.doubleTapTime = 0.3f;
-		input.carRect = new Rect(200, 100, 80, 60);
 		Frames(60);
 		return input;
 	}
@@ -20,6 +19,10 @@ public class DrivingTests : SceneTest
 		GameObject car = new GameObject("Car");
 		car.AddComponent<Rigidbody>();
 		car.AddComponent<Renderer>();
+		// Two opposite corners of a 2 m box are all that its bounds need.
+		car.AddComponent<MeshFilter>().mesh = new Mesh();
+		car.GetComponent<MeshFilter>().mesh.vertices = new[] { new Vector3(-1, -1, -1), new Vector3(1, 1, 1) };
+		SideCamera(new Vector3(10, 0, 0));
 		CarUtil util = car.AddComponent<CarUtil>();
 		util.horn = car.AddComponent<AudioSource>();
 		util.carMaterials = new[] { new Material(), new Material() };
@@ -63,7 +66,10 @@ public class DrivingTests : SceneTest
 	{
 		StartInput(RuntimePlatform.IPhonePlayer, 480, 320);
 		Powerup powerup = Car();
-		Engine.SetTouches(new Touch(new Vector2(240, 190), TouchPhase.Began));
+		Engine.SetTouches(new Touch(new Vector2(240, 120), TouchPhase.Began));
+		Engine.Step();
+		Assert.False(CarUtil.singleton.horn.isPlaying);
+		Engine.SetTouches(new Touch(new Vector2(240, 160), TouchPhase.Began));
 		Engine.Step();
 		CarUtil car = CarUtil.singleton;
 		Assert.True(car.horn.isPlaying);

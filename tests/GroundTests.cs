@@ -93,10 +93,7 @@ public class GroundTests : SceneTest
 	[Fact]
 	public void EndlessGroundAddsJoinedTilesAheadOfTheCamera()
 	{
-		Camera camera = Add<Camera>("Camera");
-		camera.tag = "MainCamera";
-		camera.transform.position = new Vector3(20, 5, 0);
-		camera.transform.eulerAngles = new Vector3(0, -90, 0);
+		Camera camera = SideCamera(new Vector3(20, 5, 0));
 		GameObject tilePrefab = new GameObject("Tile");
 		tilePrefab.AddComponent<MeshFilter>();
 		tilePrefab.AddComponent<MeshCollider>();

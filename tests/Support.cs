@@ -69,6 +69,16 @@ public abstract class SceneTest : IDisposable
 	}
 
 	protected static GameController Controller() { return Add<GameController>("GameController"); }
+
+	// The main camera, looking along -x from the side, so world z runs to the right on screen.
+	protected static Camera SideCamera(Vector3 position)
+	{
+		Camera camera = Add<Camera>("Camera");
+		camera.tag = "MainCamera";
+		camera.transform.position = position;
+		camera.transform.eulerAngles = new Vector3(0, -90, 0);
+		return camera;
+	}
 }
 
 // A small HTTP server on 127.0.0.1, reached as the proxy for the game's fixed .example addresses.
