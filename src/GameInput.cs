@@ -194,7 +194,9 @@ public class GameInput : MonoBehaviour
 				if(brakeRectiPhone5.Contains(touchPoint)) { carAcceleration--; }
 			}
 						
-			if(Platforms.platform == Platform.Mac || Platforms.platform == Platform.TabletSixteenByTen ||Platforms.platform == Platform.TabletFourByThree)
+			if(Platforms.platform == Platform.Mac || Platforms.platform == Platform.TabletSixteenByTen ||Platforms.platform == Platform.TabletFourByThree ||
+			   Platforms.platform == Platform.iOS || Platforms.platform == Platform.iPad || Platforms.platform == Platform.iOSHD ||
+			   Platforms.platform == Platform.AndroidNormal || Platforms.platform == Platform.Standalone)
 			{
 				if (calculatedGasRect.Contains(touchPoint)) { carAcceleration++; }
 				if(calculatedBrakeRect.Contains(touchPoint)) { carAcceleration--; }

@@ -51,19 +51,22 @@ public class News : MonoBehaviour
 	
 	private void DeterminePlatform()
 	{
-		if (Platforms.platform == Platform.Standalone)
+		if (Platforms.platform == Platform.Standalone || Platforms.platform == Platform.Windows || Platforms.platform == Platform.Mac)
 		{
 			this.fetchUrlTxt = "bannerinfoSTANDALONE.txt";
 			this.fetchUrlPng = "bannerSTANDALONE.png";
 		}
 		else if (Platforms.platform == Platform.iOS || Platforms.platform == Platform.iPhone4 || 
 		         Platforms.platform == Platform.iPhone5 || Platforms.platform == Platform.iTunes ||
-		         Platforms.platform == Platform.Android ||  Platforms.platform == Platform.Nook )
+		         Platforms.platform == Platform.Android ||  Platforms.platform == Platform.Nook ||
+		         Platforms.platform == Platform.Mobile || Platforms.platform == Platform.MobileRetina ||
+		         Platforms.platform == Platform.MobileSixteenByNine || Platforms.platform == Platform.AndroidNormal )
 		{
 			this.fetchUrlTxt = "bannerinfoIPHONE.txt";
 			this.fetchUrlPng = "bannerIPHONE.png";
 		}
-		else if (Platforms.platform == Platform.iPad)
+		else if (Platforms.platform == Platform.iPad || Platforms.platform == Platform.iOSHD ||
+		         Platforms.platform == Platform.TabletFourByThree || Platforms.platform == Platform.TabletSixteenByTen)
 		{
 			this.fetchUrlTxt = "bannerinfoIPAD.txt";
 			this.fetchUrlPng = "bannerIPAD.png";
@@ -162,7 +165,7 @@ public class News : MonoBehaviour
 		else if (up && !this.bannerPopped)
 		{
 			this.bannerPopped = true;
-			float upPos = (Platforms.platform == Platform.iPad || Platforms.platform == Platform.Standalone) ? this.upPositioniPadStandalone : this.upPosition;
+			float upPos = (this.fetchUrlPng == "bannerIPAD.png" || this.fetchUrlPng == "bannerSTANDALONE.png") ? this.upPositioniPadStandalone : this.upPosition;
 			if (Platforms.platform == Platform.iPhone5 || Platforms.IsMobileSixteenByNine || Platforms.IsMobileFiveByThree || Platforms.IsMobileSeventeenByTen || Platforms.IsMobileSixteenByTen)
 				upPos = this.upPositioniPhone5;
 			

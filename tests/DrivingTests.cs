@@ -48,7 +48,7 @@ public class DrivingTests : SceneTest
 	[InlineData(RuntimePlatform.IPhonePlayer, 480, 320)]
 	[InlineData(RuntimePlatform.IPhonePlayer, 960, 640)]
 	[InlineData(RuntimePlatform.Android, 1136, 640)]
-	[InlineData(RuntimePlatform.Android, 2048, 1536)]
+	[InlineData(RuntimePlatform.IPhonePlayer, 1024, 768)]
 	[InlineData(RuntimePlatform.OSXPlayer, 1440, 900)]
 	public void TouchesOnTheGasAndBrakeHalvesDriveThePlatformsCar(RuntimePlatform platform, int width, int height)
 	{

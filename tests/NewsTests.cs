@@ -8,11 +8,11 @@ public class NewsTests : SceneTest
 	const string LongBody = "Our newest level pack brings twenty hard levels and a new truck to the game";
 	static readonly byte[] Png = { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 2, 0, 0, 0, 1, 0 };
 
-	// News on a 16:9 iPhone that is not one of the fixed screen classes.
-	static News StartNews(RuntimePlatform platform = RuntimePlatform.IPhonePlayer)
+	// News by default on a 16:9 iPhone that is not one of the fixed screen classes.
+	static News StartNews(RuntimePlatform platform = RuntimePlatform.IPhonePlayer, int width = 1334, int height = 750)
 	{
 		Engine.SetPlatform(platform);
-		Engine.SetScreen(1334, 750);
+		Engine.SetScreen(width, height);
 		GameObject go = Inactive("News");
 		News news = go.AddComponent<News>();
 		news.newsTab = go.AddComponent<Renderer>();
@@ -23,6 +23,7 @@ public class NewsTests : SceneTest
 		news.bannerPlane = new GameObject("BannerPlane");
 		news.bannerPlane.AddComponent<Renderer>().enabled = false;
 		news.upPositioniPhone5 = 5;
+		news.upPositioniPadStandalone = 6;
 		go.SetActiveRecursively(true);
 		news.newItemNotification.enabled = false;
 		return news;
@@ -31,11 +32,11 @@ public class NewsTests : SceneTest
 	[Fact]
 	public void FourLinesFillTheBannerAndRaiseTheNewItemNotice()
 	{
-		using (new LocalServer().With(Banner + "bannerinfoIPHONE.txt", "New levels\n" + LongBody + "\nhttp://news.example/levels\n7")
-			.With(Banner + "bannerIPHONE.png", Png))
+		using (new LocalServer().With(Banner + "bannerinfoIPAD.txt", "New levels\n" + LongBody + "\nhttp://news.example/levels\n7")
+			.With(Banner + "bannerIPAD.png", Png))
 		{
 			PlayerPrefs.SetInt("lastNewsSeen", 6);
-			News news = StartNews();
+			News news = StartNews(RuntimePlatform.IPhonePlayer, 2048, 1536);
 			Until(() => news.headerText.text != "");
 			Assert.Equal("New levels", news.headerText.text);
 			Assert.Equal("Our newest level pack brings twenty hard \nlevels and a new truck to the game", news.bodyText.text);
@@ -50,7 +51,7 @@ public class NewsTests : SceneTest
 			Until(() => news.bannerPlane.renderer.enabled);
 			Assert.Equal(512, news.bannerPlane.renderer.material.mainTexture.width);
 			Frames(50);
-			Assert.Equal(5, news.transform.position.y, 3);
+			Assert.Equal(6, news.transform.position.y, 3);
 			Assert.False(news.newItemNotification.enabled);
 		}
 	}
