@@ -51,7 +51,7 @@ public class LegalTimer : MonoBehaviour {
     public string MyToString(System.TimeSpan aTime)
     {
         int a = -1, b = -1, g = -1;
-        TimeSpanToDate(System.DateTime.Now, EventTime, out a, out b, out g);
+        TimeSpanToDate(EventTime.AddDays(-aTime.Days), EventTime, out a, out b, out g);
         string atime_Hours = aTime.Hours.ToString();
         string atime_Minutes = aTime.Minutes.ToString();
         string atime_Seconds = aTime.Seconds.ToString();

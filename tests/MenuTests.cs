@@ -182,6 +182,7 @@ public class MenuTests : SceneTest
 		go.SetActiveRecursively(true);
 		Engine.Step();
 		Assert.Matches(@"^\d+ Years, \d+ Months, \d+ Days, \n\d+ Hours, \d+ Minutes, \d+ Seconds$", countdown.text);
+		Assert.Equal("0 Years, 0 Months, 2 Days, \n23 Hours, 0 Minutes, 0 Seconds", countdown.GetComponent<LegalTimer>().MyToString(new System.TimeSpan(2, 23, 0, 0)));
 		Assert.Equal("Immigrating.", dots.text);
 		Frames(26);
 		Assert.Equal("Immigrating..", dots.text);
