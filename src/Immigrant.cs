@@ -108,11 +108,10 @@ public class Immigrant : MonoBehaviour
 		// failsafe immigrant will never die on death plane below car
 		if(alive)
 		{
-			// A living passenger whose velocity stays at about zero dies after roughly 0.3 s. Only
-			// the frames that pass the throttle add time here.
+			// A living passenger whose velocity stays at about zero dies after roughly 0.3 s.
 			if(Mathf.Approximately(rb.velocity.sqrMagnitude, 0))
 			{
-				timeAliveAndNotMoving += Time.deltaTime;
+				timeAliveAndNotMoving += updateTime;
 				
 				if(timeAliveAndNotMoving > updateTime * 3)
 				{

@@ -187,8 +187,9 @@ public class DrivingTests : SceneTest
 		falling.transform.position = new Vector3(0, -11, 0);
 		Frames(5);
 		Assert.False(falling.alive);
+		Frames(5);
 		Assert.True(stuck.alive);
-		Frames(100);
+		Frames(15);
 		Assert.False(stuck.alive);
 		Assert.True(moving.alive);
 	}
