@@ -41,15 +41,14 @@ namespace UnityEngine
 			set { current = value; }
 		}
 
-		// The world box around the MeshFilter's vertices; the position alone without a mesh.
+		// The world box around the vertices of the MeshFilter's mesh.
 		public Bounds bounds
 		{
 			get
 			{
-				MeshFilter filter = GetComponent<MeshFilter>();
-				Vector3[] vertices = filter != null && filter.mesh != null ? filter.mesh.vertices : new Vector3[0];
+				Vector3[] vertices = GetComponent<MeshFilter>().mesh.vertices;
 				Bounds box = new Bounds();
-				box.min = box.max = vertices.Length == 0 ? transform.position : transform.TransformPoint(vertices[0]);
+				box.min = box.max = transform.TransformPoint(vertices[0]);
 				foreach (Vector3 vertex in vertices)
 				{
 					Vector3 p = transform.TransformPoint(vertex);
