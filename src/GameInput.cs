@@ -246,6 +246,10 @@ public class GameInput : MonoBehaviour
 			{
 				if (brakeRectiPhone5.Contains(touchPoint)) { return true; }
 			}
+			else
+			{
+				if (calculatedBrakeRect.Contains(touchPoint)) { return true; }
+			}
 		}	
 		
 		return false;
@@ -273,6 +277,10 @@ public class GameInput : MonoBehaviour
 				Platforms.IsMobileSixteenByNine) 
 			{
 				if (gasRectiPhone5.Contains(touchPoint)) { return true; }
+			}
+			else
+			{
+				if (calculatedGasRect.Contains(touchPoint)) { return true; }
 			}
 		}	
 		return false;

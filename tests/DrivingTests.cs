@@ -52,9 +52,11 @@ public class DrivingTests : SceneTest
 	[InlineData(RuntimePlatform.OSXPlayer, 1440, 900)]
 	public void TouchesOnTheGasAndBrakeHalvesDriveThePlatformsCar(RuntimePlatform platform, int width, int height)
 	{
-		StartInput(platform, width, height);
+		GameInput input = StartInput(platform, width, height);
 		Assert.Equal(1, AccelerationWith(width * 0.75f));
+		Assert.True(input.IsTouchInGasRects() && !input.IsTouchInBrakeRects());
 		Assert.Equal(-1, AccelerationWith(width * 0.25f));
+		Assert.True(input.IsTouchInBrakeRects() && !input.IsTouchInGasRects());
 		Assert.Equal(0, AccelerationWith(width * 0.25f, width * 0.75f));
 		Engine.SetAcceleration(new Vector3(0.5f, 0, 0));
 		Engine.Step();
