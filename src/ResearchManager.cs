@@ -68,7 +68,7 @@ public class ResearchManager : MonoBehaviour {
 				FlurryBinding.startSession(FLURRY_API_KEY_HD);
 				
 			}
-			else if(Platforms.platform == Platform.AndroidNormal) {
+			else if(Platforms.IsAndroid) {
 				Debug.Log("*************************initializing flurry android*****************************");
 				FlurryAndroid.onStartSession(FLURRY_API_KEY_ANDROID, false, false);
 			}
@@ -190,13 +190,15 @@ public class ResearchManager : MonoBehaviour {
 	private void LogEvent(string eventName) {
 		InitializeFlurry();
 		
-		FlurryAndroid.logEvent(eventName);
+		if(Platforms.IsAndroid) { FlurryAndroid.logEvent(eventName); }
+		else { FlurryBinding.logEvent(eventName); }
 	}
 	
 	private void LogEventWithData(string eventName, Dictionary<string, string> dict) {
 		InitializeFlurry();
 		
-		FlurryAndroid.logEvent(eventName, dict);
+		if(Platforms.IsAndroid) { FlurryAndroid.logEvent(eventName, dict); }
+		else { FlurryBinding.logEvent(eventName, dict); }
 	
 	}
 	

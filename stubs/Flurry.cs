@@ -1,18 +1,37 @@
-// STAND-IN for the Flurry analytics SDK (a service, not rebuilt): nothing is sent. Both bindings
-// share one session here; its state and every event logged (with its data) are kept in
-// FlurryAndroid and printed.
+// STAND-IN for the Flurry analytics SDK (a service, not rebuilt): nothing is sent. Each binding
+// (FlurryBinding on iOS, FlurryAndroid on Android) keeps its own session state and every event
+// logged through it (with its data), and prints them.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
 public static class FlurryBinding
 {
+	public static bool sessionActive { get; private set; }
+	public static readonly List<string> events = new List<string>();
 	public static bool reportsOnClose { get; private set; }
 	public static bool reportsOnPause { get; private set; }
 
-	public static void startSession(string apiKey) { FlurryAndroid.onStartSession(apiKey, false, false); }
+	public static void startSession(string apiKey)
+	{
+		sessionActive = true;
+		Debug.Log("Flurry: iOS session started");
+	}
+
 	public static void setSessionReportsOnCloseEnabled(bool enabled) { reportsOnClose = enabled; }
 	public static void setSessionReportsOnPauseEnabled(bool enabled) { reportsOnPause = enabled; }
+	public static void logEvent(string eventName) { FlurryAndroid.Record(events, sessionActive, eventName); }
+
+	public static void logEvent(string eventName, Dictionary<string, string> parameters)
+	{
+		FlurryAndroid.Record(events, sessionActive, FlurryAndroid.Entry(eventName, parameters));
+	}
+
+	internal static void ResetState()
+	{
+		sessionActive = false;
+		events.Clear();
+	}
 }
 
 public static class FlurryAndroid
@@ -32,22 +51,28 @@ public static class FlurryAndroid
 		Debug.Log("Flurry: session ended");
 	}
 
-	public static void logEvent(string eventName) { Record(eventName); }
+	public static void logEvent(string eventName) { Record(events, sessionActive, eventName); }
 
 	public static void logEvent(string eventName, Dictionary<string, string> parameters)
 	{
-		Record(eventName + " {" + string.Join(", ", parameters.Select(p => p.Key + "=" + p.Value)) + "}");
+		Record(events, sessionActive, Entry(eventName, parameters));
 	}
 
-	static void Record(string entry)
+	internal static string Entry(string eventName, Dictionary<string, string> parameters)
 	{
-		events.Add(entry);
-		Debug.Log("Flurry: event " + entry + (sessionActive ? "" : " (no session)"));
+		return eventName + " {" + string.Join(", ", parameters.Select(p => p.Key + "=" + p.Value)) + "}";
+	}
+
+	internal static void Record(List<string> log, bool inSession, string entry)
+	{
+		log.Add(entry);
+		Debug.Log("Flurry: event " + entry + (inSession ? "" : " (no session)"));
 	}
 
 	internal static void ResetState()
 	{
 		sessionActive = false;
 		events.Clear();
+		FlurryBinding.ResetState();
 	}
 }

@@ -85,6 +85,7 @@ public class StoreTests : SceneTest
 	[Fact]
 	public void EachCallLogsItsEventInASessionThatPauseAndDestroyEnd()
 	{
+		Engine.SetPlatform(RuntimePlatform.Android);
 		ResearchManager research = ResearchManager.Instance;
 		research.PlayLevel("Canyon");
 		Assert.True(FlurryAndroid.sessionActive);
@@ -107,5 +108,9 @@ public class StoreTests : SceneTest
 		Object.Destroy(research.gameObject);
 		Engine.Step();
 		Assert.False(FlurryAndroid.sessionActive);
+		Engine.SetPlatform(RuntimePlatform.IPhonePlayer);
+		ResearchManager.Instance.OpenStore();
+		Assert.True(FlurryBinding.sessionActive);
+		Assert.Equal(new List<string> { "Store: Open" }, FlurryBinding.events);
 	}
 }
