@@ -253,9 +253,9 @@ public class BoxColliderCreator : MonoBehaviour
 		{
 			
 
-			// The step is two points and each box reads i through i+3. The length-2 bound keeps
-			// that inside the array only when the count is even.
-			if(i%2 == 0 && i < positionsArray.Length-2)
+			// The step is two points and each box reads i through i+3. The length-3 bound keeps
+			// that inside the array, so an odd last point builds no box.
+			if(i%2 == 0 && i < positionsArray.Length-3)
 			{
 				Vector3 finalCenter = FindCenter(i, positionsArray);
 				float finalAngle = FindAngle(i, positionsArray);
@@ -293,7 +293,7 @@ public class BoxColliderCreator : MonoBehaviour
 
 			for(int i=0; i<ceilingPositionsArray.Length; i++)
 			{
-				if(i%2 == 0 && i < ceilingPositionsArray.Length-2)
+				if(i%2 == 0 && i < ceilingPositionsArray.Length-3)
 				{
 					Vector3 finalCenter = FindCenter(i, ceilingPositionsArray);
 					float finalAngle = FindAngle(i, ceilingPositionsArray);

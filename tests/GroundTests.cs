@@ -65,7 +65,10 @@ public class GroundTests : SceneTest
 	[Fact]
 	public void ShortBoxesInARowAreAllDropped()
 	{
-		StartLevel(true, Tile(0, 10, 0, 2), Tile(10, 0, 2, 2), Tile(10, 8, 2, 1));
+		// A lone vertex at the end leaves an odd count, which builds no box of its own.
+		GameObject point = new GameObject("point");
+		point.AddComponent<MeshCollider>().sharedMesh = new Mesh { vertices = new[] { new Vector3(0, 1, 18) } };
+		StartLevel(true, Tile(0, 10, 0, 2), Tile(10, 0, 2, 2), Tile(10, 8, 2, 1), point);
 		foreach (string container in new[] { "GroundBoxColliders", "CeilingBoxColliders" })
 		{
 			Assert.Equal(2, Boxes(container).Count);
