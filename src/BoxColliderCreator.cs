@@ -380,7 +380,7 @@ public class BoxColliderCreator : MonoBehaviour
 	{
 		
 		//Get rid of zero-length colliders
-		for(int Q=0; Q<colliderList.Count-1; Q++)
+		for(int Q=0; Q<colliderList.Count; Q++)
 		{
 			BoxCollider currCollider = colliderList[Q];
 
@@ -426,6 +426,7 @@ public class BoxColliderCreator : MonoBehaviour
 				colliderList.Remove(nextCollider);
 				Destroy(currCollider.gameObject);
 				Destroy(nextCollider.gameObject);
+				i--;
 			}
 			
 		}
@@ -433,7 +434,7 @@ public class BoxColliderCreator : MonoBehaviour
 		if(doCeiling) {
 			
 			//Get rid of zero-length colliders
-			for(int Q=0; Q<ceilingColliderList.Count-1; Q++)
+			for(int Q=0; Q<ceilingColliderList.Count; Q++)
 			{
 				BoxCollider currCollider = ceilingColliderList[Q];
 	
@@ -476,6 +477,7 @@ public class BoxColliderCreator : MonoBehaviour
 					ceilingColliderList.Remove(nextCollider);
 					Destroy(currCollider.gameObject);
 					Destroy(nextCollider.gameObject);
+					i--;
 				}
 				
 			}
