@@ -221,6 +221,8 @@ public class News : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.5f);
 		
+		if(this.bannerPlane.renderer.enabled)
+			Destroy(this.bannerPlane.renderer.material.mainTexture);
 		this.bannerPlane.renderer.enabled = false;
 		this.bannerwww = null;
 		this.www = null;
