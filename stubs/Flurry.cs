@@ -9,8 +9,6 @@ public static class FlurryBinding
 {
 	public static bool sessionActive { get; private set; }
 	public static readonly List<string> events = new List<string>();
-	public static bool reportsOnClose { get; private set; }
-	public static bool reportsOnPause { get; private set; }
 
 	public static void startSession(string apiKey)
 	{
@@ -18,8 +16,9 @@ public static class FlurryBinding
 		Debug.Log("Flurry: iOS session started");
 	}
 
-	public static void setSessionReportsOnCloseEnabled(bool enabled) { reportsOnClose = enabled; }
-	public static void setSessionReportsOnPauseEnabled(bool enabled) { reportsOnPause = enabled; }
+	// Nothing is sent, so when a session reports makes no difference here.
+	public static void setSessionReportsOnCloseEnabled(bool enabled) { }
+	public static void setSessionReportsOnPauseEnabled(bool enabled) { }
 	public static void logEvent(string eventName) { FlurryAndroid.Record(events, sessionActive, eventName); }
 
 	public static void logEvent(string eventName, Dictionary<string, string> parameters)
