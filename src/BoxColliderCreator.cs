@@ -276,7 +276,7 @@ public class BoxColliderCreator : MonoBehaviour
 				col.size = new Vector3(8f, boxThickness, finalLength);
 				colliderList.Add(col);
 				
-				Vector3 offset = tr.TransformDirection(new Vector3(0, (((boxThickness * .5f))*-1), 0));
+				Vector3 offset = tr.TransformDirection(new Vector3(0, -boxThickness * .5f, 0));
 
 				// This moves the box down half its thickness along its local up axis, so its top
 				// face lies on the surface.
@@ -310,7 +310,7 @@ public class BoxColliderCreator : MonoBehaviour
 					col.size = new Vector3(8f, boxThickness, finalLength);
 					ceilingColliderList.Add(col);
 					
-					Vector3 offset = tr.TransformDirection(new Vector3(0, (((boxThickness * .5f))*-1), 0));
+					Vector3 offset = tr.TransformDirection(new Vector3(0, -boxThickness * .5f, 0));
 	
 					// Ceiling boxes move the other way, up, so their lower face lies on the
 					// ceiling surface.
@@ -358,7 +358,7 @@ public class BoxColliderCreator : MonoBehaviour
 	{
 		Vector3 n = posArray[i+2] - posArray[i];
 		// The slope in degrees. Points rising 1 in y over 1 in z give 45.
-		return Mathf.Atan2(n.y, n.z) * (360.0f/(2.0f*Mathf.PI));
+		return Mathf.Atan2(n.y, n.z) * Mathf.Rad2Deg;
 	}
 	
 	//Finds the length of the 2 index points on positionArray
@@ -417,7 +417,7 @@ public class BoxColliderCreator : MonoBehaviour
 				currCollider.size = currentSize;
 				float shifter = expandValue * .5f;
 				
-				Vector3 shiftDir = currTrans.TransformDirection( new Vector3(0, 0, 1*shifter));
+				Vector3 shiftDir = currTrans.TransformDirection( new Vector3(0, 0, shifter));
 				currTrans.position += shiftDir;
 			}
 			else if(delta >= 90)
@@ -468,7 +468,7 @@ public class BoxColliderCreator : MonoBehaviour
 					currCollider.size = currentSize;
 					float shifter = expandValue * .5f;
 					
-					Vector3 shiftDir = currTrans.TransformDirection( new Vector3(0, 0, 1*shifter));
+					Vector3 shiftDir = currTrans.TransformDirection( new Vector3(0, 0, shifter));
 					currTrans.position += shiftDir;
 				}
 				else if(delta >= 70 || delta <= -70)
