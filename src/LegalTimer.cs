@@ -50,14 +50,10 @@ public class LegalTimer : MonoBehaviour {
 
     public string MyToString(System.TimeSpan aTime)
     {
-        int a = -1, b = -1, g = -1;
-        TimeSpanToDate(EventTime.AddDays(-aTime.Days), EventTime, out a, out b, out g);
-        string atime_Hours = aTime.Hours.ToString();
-        string atime_Minutes = aTime.Minutes.ToString();
-        string atime_Seconds = aTime.Seconds.ToString();
-        string retVal = a.ToString() + " Years, " + b.ToString() + " Months, " + g.ToString() + " Days, \n"
-             + atime_Hours.ToString() + " Hours, " + atime_Minutes.ToString() + " Minutes, " + atime_Seconds.ToString() + " Seconds";
-        return retVal;
+        int years, months, days;
+        TimeSpanToDate(EventTime.AddDays(-aTime.Days), EventTime, out years, out months, out days);
+        return years.ToString() + " Years, " + months.ToString() + " Months, " + days.ToString() + " Days, \n"
+             + aTime.Hours.ToString() + " Hours, " + aTime.Minutes.ToString() + " Minutes, " + aTime.Seconds.ToString() + " Seconds";
     }
 
     public void TimeSpanToDate(System.DateTime d1, System.DateTime d2, out int years, out int months, out int days)
