@@ -149,8 +149,7 @@ public class News : MonoBehaviour
 	{
 		this.isOpen = !this.isOpen;
 		
-		bool up = (this.bannerPopped == true) ? false : true;
-		this.MoveBanner(up);
+		this.MoveBanner(!this.bannerPopped);
 	}
 	
 	public void MoveBanner(bool up)
