@@ -54,9 +54,9 @@ public class VolumeSlider : MonoBehaviour
             if (Physics.Raycast(MainCamera.ScreenPointToRay(Input.mousePosition), out hit)) 
             {
                 
-               VolumeSlider go = hit.collider.GetComponent<VolumeSlider>();
+               VolumeSlider hitSlider = hit.collider.GetComponent<VolumeSlider>();
 
-                if(go == this)
+                if(hitSlider == this)
                 {
                    sliderActive = true;
                    hitPos = hit.point;
@@ -83,10 +83,10 @@ public class VolumeSlider : MonoBehaviour
            RaycastHit hit;
             if (Physics.Raycast(MainCamera.ScreenPointToRay(Input.mousePosition), out hit)) 
             {
-               VolumeSlider go = hit.collider.GetComponent<VolumeSlider>();
+               VolumeSlider hitSlider = hit.collider.GetComponent<VolumeSlider>();
 
                 Vector3 pos = Slider.transform.localPosition;
-               if(go == this)
+               if(hitSlider == this)
                 {
                      Vector3 delta = hit.point - transform.position;
                      pos.x = delta.x / (Size * 2);
